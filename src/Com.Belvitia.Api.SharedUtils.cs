@@ -73,7 +73,7 @@ namespace Com.Belvitia.Api {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [2];
 				__args [0] = new JniArgumentValue (native_responseBody);
 				// A null exception is sent as a zero handle, which Java receives as null.
-				__args [1] = new JniArgumentValue ((httpError == null) ? IntPtr.Zero : ((global::Java.Lang.Object) httpError).Handle);
+				__args [1] = new JniArgumentValue ((httpError == null) ? IntPtr.Zero : httpError.Handle);
 				_members_com_belvitia_api_HttpResponseCallback.InstanceMethods.InvokeAbstractVoidMethod ("onResult.(Ljava/lang/String;Ljava/lang/Exception;)V", this, __args);
 			} finally {
 				// Frees the local ref made by NewString even if the call throws; without this each
