@@ -60,9 +60,7 @@ namespace Com.Belvitia.Api {
 			global::Com.Belvitia.Api.IHttpResponseCallback __this = global::Java.Lang.Object.GetObject<global::Com.Belvitia.Api.IHttpResponseCallback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
 			string? responseBody = JNIEnv.GetString (native_responseBody, JniHandleOwnership.DoNotTransfer);
 			global::Java.Lang.Exception? httpError = global::Java.Lang.Object.GetObject<global::Java.Lang.Exception> (native_httpError, JniHandleOwnership.DoNotTransfer);
-			// The null-forgiving marks only silence warnings; either argument can still be null
-			// when Java passes null.
-			__this.OnResult (responseBody!, httpError!);
+			__this.OnResult (responseBody, httpError);
 		}
 #pragma warning restore 0169
 
